@@ -1,0 +1,22 @@
+using System;
+using KGePbscaBD.ServiceReference;
+using System.Runtime.InteropServices;
+using System.ServiceModel;
+
+namespace KGePbscaBD
+{
+    [ComVisible(true)]
+    [Guid("AFD49EAF-0826-4C1F-94AE-473D1F9B2B7A")]
+    public interface IKGePbsca
+    {
+        void Set_Appserver(string valueA, string valueB);
+        int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);
+        int Generic(object pDataIN, out object pDataOUT);
+        DateTime BuscarFechaServidor();
+        void ActualizarSalidas(string pStCodProg);
+        void BuscarPathProgramaArreglo(object pArrPrograma, string pStParams, string pStTipUsua, string pStCodUsua, out object pDataOUT);
+        int GenerarRMT(object pDataIN);
+        void AsignaEmpresa(object pDataIN);
+        int EjecutarSQL(object pDataIN, out object pDataOUT, out string pStError);
+    }
+}
