@@ -18,7 +18,7 @@ namespace KGePbscaCliente
                     object datos;
                     string error;
                     int resultado = kactus.ProgramLogin(new object[] { args[2] }, out datos, out error);
-                    Console.WriteLine(resultado == 0 ? "Login: " + resultado : "Login: " + resultado + " " + error);
+                    Console.WriteLine("Login: " + resultado + (resultado == 0 ? "" : " " + error));
                     Console.WriteLine("Fecha del servidor: " + kactus.BuscarFechaServidor());
                     kactus.ActualizarSalidas("KGEPBSCA");
                     return 0;

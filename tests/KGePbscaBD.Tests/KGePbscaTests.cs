@@ -13,10 +13,16 @@ namespace KGePbscaBD.Tests
             this.servidor = servidor;
         }
 
-        KGePbsca Conectado()
+        KGePbsca Apuntado()
         {
             KGePbsca kactus = new KGePbsca();
             kactus.Set_Appserver("localhost", servidor.Puerto);
+            return kactus;
+        }
+
+        KGePbsca Conectado()
+        {
+            KGePbsca kactus = Apuntado();
             object datos;
             string error;
             Assert.Equal(0, kactus.ProgramLogin(new object[] { "ADMIN" }, out datos, out error));
@@ -26,9 +32,8 @@ namespace KGePbscaBD.Tests
         [Fact]
         public void ProgramLogin_AceptaElUsuarioYRechazaUnoVacio()
         {
-            using (KGePbsca kactus = new KGePbsca())
+            using (KGePbsca kactus = Apuntado())
             {
-                kactus.Set_Appserver("localhost", servidor.Puerto);
                 object datos;
                 string error;
                 Assert.Equal(1, kactus.ProgramLogin(new object[] { "" }, out datos, out error));
@@ -145,9 +150,8 @@ namespace KGePbscaBD.Tests
         [Fact]
         public void FallaDelServidor_LlegaComoCOMException()
         {
-            using (KGePbsca kactus = new KGePbsca())
+            using (KGePbsca kactus = Apuntado())
             {
-                kactus.Set_Appserver("localhost", servidor.Puerto);
                 Assert.Equal("Sesion sin login", Assert.Throws<COMException>(() => kactus.BuscarFechaServidor()).Message);
             }
         }
