@@ -9,7 +9,7 @@ namespace KGePbscaBD
     [Guid("AFD49EAF-0826-4C1F-94AE-473D1F9B2B7A")]
     public interface IKGePbsca
     {
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string pStServidor, string pStPuerto);
         int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);
         int Generic(object pDataIN, out object pDataOUT);
         DateTime BuscarFechaServidor();
