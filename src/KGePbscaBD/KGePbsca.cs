@@ -89,7 +89,7 @@ namespace KGePbscaBD
                 Params = "";
             }
             object[] Params2;
-            if (Params is object[] && !(Params is DBNull))
+            if (Params is object[])
             {
                 Params2 = (object[])Params;
             }
@@ -271,9 +271,8 @@ namespace KGePbscaBD
             try
             {
                 g_data_in = p_data_in;
-                object[] p_data_in2 = (object[])p_data_in;
                 object[] data;
-                int result = com.ProgramLogin(p_data_in2, out data, out p_txtError);
+                int result = com.ProgramLogin((object[])p_data_in, out data, out p_txtError);
                 p_data_out = data;
                 return result;
             }
@@ -341,10 +340,9 @@ namespace KGePbscaBD
 
         public DateTime BuscarFechaServidor()
         {
-            DateTime result;
             try
             {
-                result = com.BuscarFechaServidor();
+                return com.BuscarFechaServidor();
             }
             catch (FaultException ex)
             {
@@ -362,7 +360,6 @@ namespace KGePbscaBD
             {
                 throw new System.Runtime.InteropServices.COMException(ex4.GetType().FullName + "  " + ex4.Message);
             }
-            return result;
         }
 
 
@@ -395,9 +392,8 @@ namespace KGePbscaBD
         {
             try
             {
-                object[] pArrPrograma2 = (object[])pArrPrograma;
                 object[] array;
-                com.BuscarPathProgramaArreglo(pArrPrograma2, pStParams, pStTipUsua, pStCodUsua, out array);
+                com.BuscarPathProgramaArreglo((object[])pArrPrograma, pStParams, pStTipUsua, pStCodUsua, out array);
                 pDataOUT = array;
             }
             catch (FaultException ex)
@@ -421,12 +417,9 @@ namespace KGePbscaBD
 
         public int GenerarRMT(object pDataIN)
         {
-            int result;
             try
             {
-                object[] pDataIN2 = (object[])pDataIN;
-                int num = com.GenerarRMT(pDataIN2);
-                result = num;
+                return com.GenerarRMT((object[])pDataIN);
             }
             catch (FaultException ex)
             {
@@ -444,15 +437,13 @@ namespace KGePbscaBD
             {
                 throw new System.Runtime.InteropServices.COMException(ex4.GetType().FullName + "  " + ex4.Message);
             }
-            return result;
         }
 
         public void AsignaEmpresa(object pDataIN)
         {
             try
             {
-                object[] pDataIN2 = (object[])pDataIN;
-                com.AsignaEmpresa(pDataIN2);
+                com.AsignaEmpresa((object[])pDataIN);
             }
             catch (FaultException ex)
             {
@@ -477,9 +468,8 @@ namespace KGePbscaBD
         {
             try
             {
-                object[] pDataIN2 = (object[])pDataIN;
                 object[] array;
-                int result = com.EjecutarSQL(pDataIN2, out array, out pStError);
+                int result = com.EjecutarSQL((object[])pDataIN, out array, out pStError);
                 pDataOUT = array;
                 return result;
             }
@@ -490,18 +480,16 @@ namespace KGePbscaBD
             catch (CommunicationException)
             {
                 InicializaServer();
-                object[] pDataIN3 = (object[])pDataIN;
                 object[] array2;
-                int result2 = com.EjecutarSQL(pDataIN3, out array2, out pStError);
+                int result2 = com.EjecutarSQL((object[])pDataIN, out array2, out pStError);
                 pDataOUT = array2;
                 return result2;
             }
             catch (TimeoutException)
             {
                 InicializaServer();
-                object[] pDataIN4 = (object[])pDataIN;
                 object[] array3;
-                int result3 = com.EjecutarSQL(pDataIN4, out array3, out pStError);
+                int result3 = com.EjecutarSQL((object[])pDataIN, out array3, out pStError);
                 pDataOUT = array3;
                 return result3;
             }
