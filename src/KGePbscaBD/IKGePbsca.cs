@@ -1,7 +1,5 @@
 using System;
-using KGePbscaBD.ServiceReference;
 using System.Runtime.InteropServices;
-using System.ServiceModel;
 
 namespace KGePbscaBD
 {
